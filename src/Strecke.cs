@@ -73,7 +73,7 @@ public class Strecke : MonoBehaviour
     AudioSource motor;
 
     // the road of the last drawn frame, a slice every 4 rows, near to far
-    List<float> sliceY = new List<float>(), sliceZ = new List<float>(), sliceCenter = new List<float>(), sliceW = new List<float>();
+    List<float> sliceY = new List<float>(), sliceZ = new List<float>(), sliceCenter = new List<float>();
 
     void Start()
     {
@@ -294,7 +294,7 @@ public class Strecke : MonoBehaviour
     public void drawStreet()
     {
         // the road from the bottom up: each slice of rows one depth, the curves bending it more with the distance
-        sliceY.Clear(); sliceZ.Clear(); sliceCenter.Clear(); sliceW.Clear();
+        sliceY.Clear(); sliceZ.Clear(); sliceCenter.Clear();
         float x = 0, dx = 0;
         for (int dy = 720 - HORIZON; CAM / dy - NEAR < FAR; dy -= 4)
         {
@@ -305,26 +305,29 @@ public class Strecke : MonoBehaviour
             float u0 = (0 - center) / w, u1 = (1280 - center) / w;    // -1..1 the road, -2..2 the texture
             Main.Draw(street, new Rect(0, HORIZON + dy - 4, 1280, 4),
                 new Rect((u0 + 2) / 4 * street.width, stripe * street.height / 2, (u1 - u0) / 4 * street.width, 1));
-            sliceY.Add(HORIZON + dy); sliceZ.Add(z); sliceCenter.Add(center); sliceW.Add(w);
+            sliceY.Add(HORIZON + dy); sliceZ.Add(z); sliceCenter.Add(center);
             dx += bendAt(z) * 0.08f;
             x += dx;
         }
 
-        // the roadside sprites, far ones first
+        // the roadside sprites, far ones first, each at its own depth between two slices
         for (int i = sliceZ.Count - 1; i > 0; i--)
         {
             for (int side = -1; side <= 1; side += 2)
             {
-                float z = spriteBetween(sliceZ[i - 1], sliceZ[i], side);
-                if (z < 0) { continue; }
-                int s = stageAt(z);
-                zSpriteDef.TZoomSprite sp = zSpriteDef.zoomSprites[side < 0 ? randSprites[s, 0] : randSprites[s, 1]];
-                float w = sp.sourceW * sp.scaleFac * sliceW[i] / 600f;
-                float h = sp.sourceH * sp.scaleFac * sliceW[i] / 600f;
-                float sx = sliceCenter[i] + side * 1.5f * sliceW[i];
-                Rect source = new Rect(sp.sourceX, sp.sourceY, sp.sourceW, sp.sourceH);
-                if (sp.mirror) { Main.Draw(sprites, new Rect(sx + w / 2, sliceY[i] - h * sp.upFac, -w, h), source); }
-                else { Main.Draw(sprites, new Rect(sx - w / 2, sliceY[i] - h * sp.upFac, w, h), source); }
+                for (float z = spriteBetween(sliceZ[i - 1], sliceZ[i], side); z > sliceZ[i - 1]; z -= randSprites[stageAt(z), 2])
+                {
+                    int s = stageAt(z);
+                    zSpriteDef.TZoomSprite sp = zSpriteDef.zoomSprites[side < 0 ? randSprites[s, 0] : randSprites[s, 1]];
+                    float y = HORIZON + CAM / (z - position + NEAR);
+                    float f = (sliceY[i - 1] - y) / (sliceY[i - 1] - sliceY[i]);
+                    float w = sp.sourceW * sp.scaleFac * (y - HORIZON) * 1.8f / 600f;
+                    float h = sp.sourceH * sp.scaleFac * (y - HORIZON) * 1.8f / 600f;
+                    float sx = sliceCenter[i - 1] + (sliceCenter[i] - sliceCenter[i - 1]) * f + side * 1.5f * (y - HORIZON) * 1.8f;
+                    Rect source = new Rect(sp.sourceX, sp.sourceY, sp.sourceW, sp.sourceH);
+                    if (sp.mirror) { Main.Draw(sprites, new Rect(sx + w / 2, y - h * sp.upFac, -w, h), source); }
+                    else { Main.Draw(sprites, new Rect(sx - w / 2, y - h * sp.upFac, w, h), source); }
+                }
             }
         }
 
