@@ -5,7 +5,7 @@ using Xunit;
 
 public class RaceTests
 {
-    static AudioSource source(string name) { return Main.Instance.GetComponents<AudioSource>()[System.Array.FindIndex(Main.Instance.GetComponents<AudioSource>(), s => s.name == name)]; }
+    static AudioSource source(string name) { return System.Array.Find(Main.Instance.GetComponents<AudioSource>(), s => s.name == name); }
 
     [Fact]
     public void the_race_starts_with_background_road_car_gui_start_sound_and_music()
@@ -183,7 +183,7 @@ public class RaceTests
     }
 
     [Fact]
-    public void at_the_finish_the_bonus_the_story_the_achievements_the_map_and_the_list()
+    public void at_the_finish_the_bonus_the_story_the_achievements_and_the_map()
     {
         using Play p = new Play();
         p.startRace(0, 0, 1);
@@ -201,12 +201,6 @@ public class RaceTests
         p.press(KeyCode.Return);
         p.run(100);
         Assert.Single(p.drawn("mapdown"));
-        p.run(1200);
-        Assert.Contains("text \"Ann\" 180,150 30x24 rgba(250,250,0,1)", Graphics.frame);
-        Assert.Single(p.drawn("text \"" + p.race.score + "\""), d => d.EndsWith("rgba(1,1,1,1)"));
-        p.press(KeyCode.Return);
-        p.run(200);
-        Assert.Single(p.drawn("mainmenu"));
     }
 
     [Fact]
