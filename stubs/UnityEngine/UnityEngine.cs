@@ -199,7 +199,7 @@ namespace UnityEngine
         public static void LoadPixelMatrix(float left, float right, float bottom, float top) { }
     }
 
-    public enum EventType { Repaint, Layout }
+    public enum EventType { Repaint }
 
     public class Event
     {
