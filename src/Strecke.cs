@@ -108,7 +108,6 @@ public class Strecke : MonoBehaviour
         Main.Instance.hintergrund.reset();
         if (comic == 0) { Main.Instance.mirrorTalk.reset(driver); }
 
-        MusicManager.Instance.startGameMusic(-1);
         Main.Instance.atstartIn.Play();
         motor = driver == 0 ? Main.Instance.motor1In : (driver == 1 ? Main.Instance.motor2In : Main.Instance.motor3In);
         motor.loop = true;
@@ -186,6 +185,7 @@ public class Strecke : MonoBehaviour
         if (startCounter < START_DELAY)
         {
             startCounter++;
+            if (startCounter == START_DELAY) { MusicManager.Instance.startGameMusic(-1); }
             return;
         }
 
@@ -306,7 +306,7 @@ public class Strecke : MonoBehaviour
             Main.Draw(street, new Rect(0, HORIZON + dy - 4, 1280, 4),
                 new Rect((u0 + 2) / 4 * street.width, stripe * street.height / 2, (u1 - u0) / 4 * street.width, 1));
             sliceY.Add(HORIZON + dy); sliceZ.Add(z); sliceCenter.Add(center);
-            dx += bendAt(z) * 0.08f;
+            dx -= bendAt(z) * 0.08f;
             x += dx;
         }
 

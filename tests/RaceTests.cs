@@ -13,7 +13,6 @@ public class RaceTests
         using Play p = new Play();
         p.startRace(2, 1, 0);
         Assert.Single(p.played("atstart"));
-        Assert.Single(p.played("pirMusic"));
         Assert.True(source("motor3").isPlaying);
         Assert.Contains("bg1mountain 0,296 256x128", Graphics.frame);
         Assert.Equal(89, p.drawn("street").Count);
@@ -21,6 +20,12 @@ public class RaceTests
         Assert.Contains("text \"TIME 36\" 40,30 70x24 rgba(1,1,1,1)", Graphics.frame);
         Assert.Contains("text \"LOW\" 1100,660 30x24 rgba(1,1,1,1)", Graphics.frame);
         Assert.Equal(0, p.race.position);
+        Assert.Empty(p.played("pirMusic"));
+        while (p.race.startCounter < 180) { p.run(1); }
+        Assert.Single(p.played("pirMusic"));
+        p.run(100);
+        Assert.True(source("music").isPlaying);
+        Assert.Empty(p.played("brazilMusic"));
     }
 
     [Fact]
@@ -49,6 +54,7 @@ public class RaceTests
         p.startRace(1, 0, 1);
         while (p.race.position < 2000) { p.drive(1); }
         Assert.Single(p.played("drift"));
+        Assert.True(float.Parse(p.drawn("sprites")[0].Split(' ', ',')[1]) < 640);
         float x = p.race.playerX;
         while (p.race.collisions == 0) { p.run(1, KeyCode.UpArrow); }
         Assert.Equal(0, p.race.speed);
@@ -208,8 +214,9 @@ public class RaceTests
     {
         using Play p = new Play();
         p.startRace(0, 0, 1);
+        while (p.race.startCounter < 180) { p.run(1); }
         p.press(KeyCode.Escape);
-        p.run(3700);
+        p.run(5500);
         Assert.Equal(new[] { "pirMusic", "brazilMusic", "electricMusic", "pirMusic" },
             p.scene.played.FindAll(s => s.Contains(" music: ") && !s.EndsWith("miamiMusic")).ConvertAll(s => s.Substring(s.IndexOf(": ") + 2)));
     }
