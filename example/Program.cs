@@ -1,7 +1,7 @@
 // The example that plays Unity's part: it builds the scene a Unity editor would hold, calls
 // the behaviours in Unity's order and feeds them the keys of a key script on standard input:
 //   N KEY...   hold these keys (KeyCode names) for N frames; "N" alone holds none
-//   show       print what the last frame drew
+//   show       print what the last frame drew and the sound sources that are playing
 //   overlay    open the Steam overlay (of the Steam stand-in)
 //   # ...      a comment
 // Each start of a sound or of music is printed with its frame; "quit" when the game quits.
@@ -125,6 +125,7 @@ public static class Program
             {
                 Console.WriteLine("frame " + scene.frame + " drew:");
                 foreach (string drawn in Graphics.frame) { Console.WriteLine("  " + drawn); }
+                Console.WriteLine("  playing: " + string.Join(" ", scene.gameObject.components.OfType<AudioSource>().Where(s => s.isPlaying).Select(s => s.name)));
                 continue;
             }
             if (words[0] == "overlay")

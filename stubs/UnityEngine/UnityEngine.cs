@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine (namespace UnityEngine), which no registry serves.
 // It holds only the members that the game's scripts call. Drawing is recorded as text
-// into the current frame (Graphics.frame) instead of being rendered; sounds are timed
+// into the current frame (Graphics.frame) instead of being rendered, with the part of the
+// texture ("from", in 0-1 texture coordinates) where one is given; sounds are timed
 // by their clip's length against Time.time; Input answers from the keys held this frame.
 // The scene and the frame loop, Unity's other part, are in example/Program.cs.
 using System;
@@ -176,12 +177,12 @@ namespace UnityEngine
 
         public static void DrawTexture(Rect screenRect, Texture texture, Rect sourceRect, int leftBorder, int rightBorder, int topBorder, int bottomBorder)
         {
-            frame.Add(texture.name + " " + screenRect);
+            frame.Add(texture.name + " " + screenRect + " from " + sourceRect);
         }
 
         public static void DrawTexture(Rect screenRect, Texture texture, Rect sourceRect, int leftBorder, int rightBorder, int topBorder, int bottomBorder, Material mat)
         {
-            frame.Add(texture.name + " " + screenRect + " " + mat.color);
+            frame.Add(texture.name + " " + screenRect + " from " + sourceRect + " " + mat.color);
         }
     }
 
