@@ -247,7 +247,7 @@ public class Strecke : MonoBehaviour
         backX2 += bend * speed * 0.2f;
         if (running) { score += (int)(speed * (10 + speed * 2)); }
 
-        if ((int)oldPosition / STAGE_LENGTH < (int)position / STAGE_LENGTH && position < COURSE_LENGTH)
+        if (running && (int)oldPosition / STAGE_LENGTH < (int)position / STAGE_LENGTH && position < COURSE_LENGTH)
         {
             timeLeft += CHECKPOINT_TIME;
             checkpointMessage = 180;

@@ -189,6 +189,20 @@ public class RaceTests
     }
 
     [Fact]
+    public void a_car_that_coasts_over_a_checkpoint_after_the_time_is_up_gets_no_more_time()
+    {
+        using Play p = new Play();
+        p.startRace(0, 0, 1);
+        p.run(180 + 540);
+        while (p.race.timeLeft > 0) { p.drive(1); }
+        Assert.InRange(p.race.position, 7000, 7999);
+        p.run(300, KeyCode.UpArrow);
+        Assert.True(p.race.position > 8000);
+        Assert.Equal(0, p.race.timeLeft);
+        Assert.Empty(p.played("crowd"));
+    }
+
+    [Fact]
     public void at_the_finish_the_bonus_the_story_the_achievements_and_the_map()
     {
         using Play p = new Play();
