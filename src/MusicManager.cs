@@ -185,8 +185,9 @@ public class MusicManager : MonoBehaviour
 	public void playMenuMusic()
 	{
 		aSource.Stop();
-		aSource.PlayOneShot(miamiMusic);
+		aSource.clip = miamiMusic;
 		aSource.loop = true;
+		aSource.Play();
 		miamiMusicVolume = 100;
 		aSource.volume = (float)miamiMusicVolume / 100f * Main.musicVol;
 	}
@@ -199,8 +200,9 @@ public class MusicManager : MonoBehaviour
 	public void playHighscoreMusic()
 	{
 		aSource.Stop();
-		aSource.PlayOneShot(fallingMusic);
+		aSource.clip = fallingMusic;
 		aSource.loop = true;
+		aSource.Play();
 		fallingMusicVolume = 100;
 		aSource.volume = (float)fallingMusicVolume / 100f * Main.musicVol;
 	}

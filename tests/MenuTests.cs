@@ -31,6 +31,8 @@ public class MenuTests
         string skyline = p.drawn("skyline")[0];
         p.run(10);
         Assert.NotEqual(skyline, p.drawn("skyline")[0]);
+        p.run(1900);
+        Assert.True(Main.Instance.GetComponents<AudioSource>()[10].isPlaying);
     }
 
     [Fact]

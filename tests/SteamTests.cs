@@ -38,6 +38,8 @@ public class SteamTests
         Assert.DoesNotContain("text \"Cid\" 180,150 30x24 rgba(1,1,1,1)", Graphics.frame);
         p.press(KeyCode.RightArrow);
         Assert.Single(p.drawn("highhead_global"));
+        p.run(1900);
+        Assert.True(Main.Instance.GetComponents<AudioSource>()[10].isPlaying);
 
         p.press(KeyCode.Return);
         p.run(120);
