@@ -175,7 +175,7 @@ public class Main : MonoBehaviour
 
     public static void Draw(Texture t, Rect drect, Color c)
     {
-        Draw(t, drect, drect, c);
+        Draw(t, drect, new Rect(0, 0, t.width, t.height), c);
     }
 
     public static void Draw(Texture t, Rect drect, Rect source, Color c)

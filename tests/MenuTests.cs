@@ -87,7 +87,9 @@ public class MenuTests
         p.toMenu();
         p.press(KeyCode.Return);
         Assert.Single(p.played("startgame"));
-        p.run(100);
+        p.run(5);
+        Assert.Single(p.drawn("blackfader"), d => d.Contains(" from 0,1 1x-1 "));
+        p.run(95);
         Assert.Single(p.drawn("peopleChoserWhite"));
         for (int i = 0; i < 3; i++) { p.press(KeyCode.RightArrow); }
         Assert.Equal(2, p.played("updownmenu").Count);
