@@ -476,6 +476,7 @@ public class MirrorTalk : MonoBehaviour
 			{
 				bubbles[num].position = 0f;
 				bubbles[num].s1 = "No, so close to the next checkpoint!";
+				bubbles[num].s2 = "";
 				bubbles[num].time1 = 500;
 				bubbles[num].time2 = 0;
 				bubbles[num].time3 = 0;
@@ -527,6 +528,7 @@ public class MirrorTalk : MonoBehaviour
 		{
 			bubbles[num].position = 0f;
 			bubbles[num].s1 = "Ahhrrrrgh! So close!!";
+			bubbles[num].s2 = "";
 			bubbles[num].time1 = 500;
 			bubbles[num].time2 = 0;
 			bubbles[num].time3 = 0;
