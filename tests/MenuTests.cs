@@ -32,7 +32,7 @@ public class MenuTests
         p.run(10);
         Assert.NotEqual(skyline, p.drawn("skyline")[0]);
         p.run(1900);
-        Assert.True(Main.Instance.GetComponents<AudioSource>()[10].isPlaying);
+        Assert.True(RaceTests.source("music").isPlaying);
     }
 
     [Fact]

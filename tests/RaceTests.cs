@@ -5,7 +5,7 @@ using Xunit;
 
 public class RaceTests
 {
-    static AudioSource source(string name) { return System.Array.Find(Main.Instance.GetComponents<AudioSource>(), s => s.name == name); }
+    internal static AudioSource source(string name) { return System.Array.Find(Main.Instance.GetComponents<AudioSource>(), s => s.name == name); }
 
     [Fact]
     public void the_race_starts_with_background_road_car_gui_start_sound_and_music()

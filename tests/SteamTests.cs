@@ -39,7 +39,7 @@ public class SteamTests
         p.press(KeyCode.RightArrow);
         Assert.Single(p.drawn("highhead_global"));
         p.run(1900);
-        Assert.True(Main.Instance.GetComponents<AudioSource>()[10].isPlaying);
+        Assert.True(RaceTests.source("music").isPlaying);
 
         p.press(KeyCode.Return);
         p.run(120);
