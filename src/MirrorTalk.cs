@@ -73,106 +73,106 @@ public class MirrorTalk : MonoBehaviour
 		{
 			return;
 		}
-		int num = (int)System.Math.Round((double)(posAdd * 10f)) % 386;
-		int num2 = 365;
-		int num3 = 70 - bubbles[aktBubble].pretime * bubbles[aktBubble].pretime / 5 - (bubbles[aktBubble].aftertime - 50) * (bubbles[aktBubble].aftertime - 50) / 5;
-		Main.Draw(mirrorback, new Vector2(num2 + 21, num3 + 42), new Rect(21 + num, 0f, 329f, 84f));
-		Main.Draw(mirrorback, new Vector2(num2 + 9, num3 + 67), new Rect(9 + num, 25f, 12f, 59f));
-		Main.Draw(mirrorback, new Vector2(num2 + 350, num3 + 70), new Rect(350 + num, 28f, 12f, 57f));
+		int scroll = (int)System.Math.Round(posAdd * 10f) % 386;
+		int mirrorX = 365;
+		int mirrorY = 70 - bubbles[aktBubble].pretime * bubbles[aktBubble].pretime / 5 - (bubbles[aktBubble].aftertime - 50) * (bubbles[aktBubble].aftertime - 50) / 5;
+		Main.Draw(mirrorback, new Vector2(mirrorX + 21, mirrorY + 42), new Rect(21 + scroll, 0f, 329f, 84f));
+		Main.Draw(mirrorback, new Vector2(mirrorX + 9, mirrorY + 67), new Rect(9 + scroll, 25f, 12f, 59f));
+		Main.Draw(mirrorback, new Vector2(mirrorX + 350, mirrorY + 70), new Rect(350 + scroll, 28f, 12f, 57f));
 		if (wPlayer == 0)
 		{
-			Main.Draw(mrgface, new Vector2(num2 + 28, num3 + 35));
+			Main.Draw(mrgface, new Vector2(mirrorX + 28, mirrorY + 35));
 		}
 		if (wPlayer == 1)
 		{
-			Main.Draw(sface, new Vector2(num2 + 23, num3 + 42));
+			Main.Draw(sface, new Vector2(mirrorX + 23, mirrorY + 42));
 		}
 		if (wPlayer == 2)
 		{
-			Main.Draw(jjface, new Vector2(num2 + 32, num3 + 41));
+			Main.Draw(jjface, new Vector2(mirrorX + 32, mirrorY + 41));
 		}
-		Main.Draw(mirror, new Vector2(num2, num3));
-		int num4 = 530;
-		int num5 = 150;
+		Main.Draw(mirror, new Vector2(mirrorX, mirrorY));
+		int bubbleX = 530;
+		int bubbleY = 150;
 		if (bubbles[aktBubble].pretime != 0 || bubbles[aktBubble].aftertime != 50)
 		{
 			return;
 		}
-		Main.Draw(sbubble, new Vector2(num4, num5));
+		Main.Draw(sbubble, new Vector2(bubbleX, bubbleY));
 		if (bubbles[aktBubble].time1 > 0)
 		{
 			string s = bubbles[aktBubble].s1;
 			string s2 = bubbles[aktBubble].s2;
-			int num6 = 0;
+			int centerY1 = 0;
 			if (s2 == "")
 			{
-				num6 = 15;
+				centerY1 = 15;
 			}
-			Main.DrawString(Main.bubbleFont, s, new Vector2((float)num4 + 208f - Main.CalcTextSize(Main.bubbleFont, s).x / 2f, num5 + 10 + num6), Color.black);
-			Main.DrawString(Main.bubbleFont, s2, new Vector2((float)num4 + 208f - Main.CalcTextSize(Main.bubbleFont, s2).x / 2f, num5 + 35), Color.black);
+			Main.DrawString(Main.bubbleFont, s, new Vector2(bubbleX + 208f - Main.CalcTextSize(Main.bubbleFont, s).x / 2f, bubbleY + 10 + centerY1), Color.black);
+			Main.DrawString(Main.bubbleFont, s2, new Vector2(bubbleX + 208f - Main.CalcTextSize(Main.bubbleFont, s2).x / 2f, bubbleY + 35), Color.black);
 		}
 		if (bubbles[aktBubble].time1 == 0 && bubbles[aktBubble].time2 > 0)
 		{
 			bubbles[aktBubble].b2count++;
-			int num7 = bubbles[aktBubble].b2count * 2;
+			int typed2 = bubbles[aktBubble].b2count * 2;
 			string s3 = bubbles[aktBubble].s3;
 			string s4 = bubbles[aktBubble].s4;
-			string text = bubbles[aktBubble].s3;
-			string text2 = "";
-			if (num7 < s3.Length)
+			string shown3 = s3;
+			string shown4 = "";
+			if (typed2 < s3.Length)
 			{
-				text = text.Remove(num7, s3.Length - num7);
+				shown3 = shown3.Remove(typed2, s3.Length - typed2);
 			}
-			if (num7 >= s3.Length)
+			if (typed2 >= s3.Length)
 			{
-				text2 = s4;
-				if (num7 - s3.Length < s4.Length)
+				shown4 = s4;
+				if (typed2 - s3.Length < s4.Length)
 				{
-					text2 = text2.Remove(num7 - s3.Length, s4.Length - (num7 - s3.Length));
+					shown4 = shown4.Remove(typed2 - s3.Length, s4.Length - (typed2 - s3.Length));
 				}
 			}
-			int num8 = 0;
+			int centerY2 = 0;
 			if (s4 == "")
 			{
-				num8 = 15;
+				centerY2 = 15;
 			}
-			Main.DrawString(Main.bubbleFont, text, new Vector2((float)num4 + 208f - Main.CalcTextSize(Main.bubbleFont, s3).x / 2f, num5 + 10 + num8), Color.black);
-			Main.DrawString(Main.bubbleFont, text2, new Vector2((float)num4 + 208f - Main.CalcTextSize(Main.bubbleFont, s4).x / 2f, num5 + 35), Color.black);
+			Main.DrawString(Main.bubbleFont, shown3, new Vector2(bubbleX + 208f - Main.CalcTextSize(Main.bubbleFont, s3).x / 2f, bubbleY + 10 + centerY2), Color.black);
+			Main.DrawString(Main.bubbleFont, shown4, new Vector2(bubbleX + 208f - Main.CalcTextSize(Main.bubbleFont, s4).x / 2f, bubbleY + 35), Color.black);
 		}
 		if (bubbles[aktBubble].time1 != 0 || bubbles[aktBubble].time2 != 0 || bubbles[aktBubble].time3 <= 0)
 		{
 			return;
 		}
 		bubbles[aktBubble].b3count++;
-		int num9 = bubbles[aktBubble].b3count * 2;
+		int typed3 = bubbles[aktBubble].b3count * 2;
 		string s5 = bubbles[aktBubble].s5;
 		string s6 = bubbles[aktBubble].s6;
-		string text3 = bubbles[aktBubble].s5;
-		string text4 = "";
-		if (num9 < s5.Length)
+		string shown5 = s5;
+		string shown6 = "";
+		if (typed3 < s5.Length)
 		{
-			text3 = text3.Remove(num9, s5.Length - num9);
+			shown5 = shown5.Remove(typed3, s5.Length - typed3);
 		}
-		if (num9 >= s5.Length)
+		if (typed3 >= s5.Length)
 		{
-			text4 = s6;
-			if (num9 - s5.Length < s6.Length)
+			shown6 = s6;
+			if (typed3 - s5.Length < s6.Length)
 			{
-				text4 = text4.Remove(num9 - s5.Length, s6.Length - (num9 - s5.Length));
+				shown6 = shown6.Remove(typed3 - s5.Length, s6.Length - (typed3 - s5.Length));
 			}
 		}
-		int num10 = 0;
+		int centerY3 = 0;
 		if (s6 == "")
 		{
-			num10 = 15;
+			centerY3 = 15;
 		}
-		Main.DrawString(Main.bubbleFont, text3, new Vector2((float)num4 + 208f - Main.CalcTextSize(Main.bubbleFont, s5).x / 2f, num5 + 10 + num10), Color.black);
-		Main.DrawString(Main.bubbleFont, text4, new Vector2((float)num4 + 208f - Main.CalcTextSize(Main.bubbleFont, s6).x / 2f, num5 + 35), Color.black);
+		Main.DrawString(Main.bubbleFont, shown5, new Vector2(bubbleX + 208f - Main.CalcTextSize(Main.bubbleFont, s5).x / 2f, bubbleY + 10 + centerY3), Color.black);
+		Main.DrawString(Main.bubbleFont, shown6, new Vector2(bubbleX + 208f - Main.CalcTextSize(Main.bubbleFont, s6).x / 2f, bubbleY + 35), Color.black);
 	}
 
 	public void reset(int whichPlayer)
 	{
-		for (int i = 0; i < 100; i++)
+		for (int i = 0; i < bubbles.Length; i++)
 		{
 			bubbles[i].position = 1000000f;
 			bubbles[i].s1 = "";
@@ -468,11 +468,10 @@ public class MirrorTalk : MonoBehaviour
 		{
 			num++;
 		}
-		int num2 = 0;
-		num2 = ((!(mPos < 12000f)) ? ((int)mPos - 300) % 8000 : ((int)mPos - 200) % 8000);
+		int inStage = (mPos < 12000f) ? ((int)mPos - 200) % 8000 : ((int)mPos - 300) % 8000;
 		if (wPlayer == 1)
 		{
-			if (num2 > 7400)
+			if (inStage > 7400)
 			{
 				bubbles[num].position = 0f;
 				bubbles[num].s1 = "No, so close to the next checkpoint!";
@@ -497,7 +496,7 @@ public class MirrorTalk : MonoBehaviour
 		}
 		if (wPlayer == 2)
 		{
-			if (num2 > 7400)
+			if (inStage > 7400)
 			{
 				bubbles[num].position = 0f;
 				bubbles[num].s1 = "Oh no, so close to";
@@ -524,7 +523,7 @@ public class MirrorTalk : MonoBehaviour
 		{
 			return;
 		}
-		if (num2 > 7400)
+		if (inStage > 7400)
 		{
 			bubbles[num].position = 0f;
 			bubbles[num].s1 = "Ahhrrrrgh! So close!!";
