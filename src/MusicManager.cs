@@ -61,7 +61,7 @@ public class MusicManager : MonoBehaviour
 				aSource.loop = false;
 				musicChange = 2;
 				brazilMusicVolume = 100;
-				aSource.volume = (float)brazilMusicVolume / 100f * Main.musicVol;
+				aSource.volume = brazilMusicVolume / 100f * Main.musicVol;
 				previousMediaState = 0;
 			}
 			if (shufflePlay == 1 && !aSource.isPlaying && previousMediaState == 1)
@@ -71,7 +71,7 @@ public class MusicManager : MonoBehaviour
 				aSource.loop = false;
 				musicChange = 3;
 				electricMusicVolume = 100;
-				aSource.volume = (float)electricMusicVolume / 100f * Main.musicVol;
+				aSource.volume = electricMusicVolume / 100f * Main.musicVol;
 				previousMediaState = 0;
 			}
 			if (shufflePlay == 2 && !aSource.isPlaying && previousMediaState == 1)
@@ -81,7 +81,7 @@ public class MusicManager : MonoBehaviour
 				aSource.loop = false;
 				musicChange = 1;
 				pirMusicVolume = 100;
-				aSource.volume = (float)pirMusicVolume / 100f * Main.musicVol;
+				aSource.volume = pirMusicVolume / 100f * Main.musicVol;
 				previousMediaState = 0;
 			}
 			if (aSource.isPlaying)
@@ -96,7 +96,7 @@ public class MusicManager : MonoBehaviour
 		if (miamiMusicVolume < 100 && miamiMusicVolume > 0)
 		{
 			miamiMusicVolume--;
-			aSource.volume = (float)miamiMusicVolume / 100f * Main.musicVol;
+			aSource.volume = miamiMusicVolume / 100f * Main.musicVol;
 			if (miamiMusicVolume == 0)
 			{
 				aSource.Stop();
@@ -107,11 +107,11 @@ public class MusicManager : MonoBehaviour
 			pirMusicVolume--;
 			if (whichMusic > -1)
 			{
-				aSource.volume = (float)pirMusicVolume / 100f * Main.musicVol;
+				aSource.volume = pirMusicVolume / 100f * Main.musicVol;
 			}
 			else
 			{
-				aSource.volume = (float)pirMusicVolume / 100f * Main.musicVol;
+				aSource.volume = pirMusicVolume / 100f * Main.musicVol;
 			}
 			if (pirMusicVolume == 0)
 			{
@@ -130,11 +130,11 @@ public class MusicManager : MonoBehaviour
 			electricMusicVolume--;
 			if (whichMusic > -1)
 			{
-				aSource.volume = (float)electricMusicVolume / 100f * Main.musicVol;
+				aSource.volume = electricMusicVolume / 100f * Main.musicVol;
 			}
 			else
 			{
-				aSource.volume = (float)electricMusicVolume / 100f * Main.musicVol;
+				aSource.volume = electricMusicVolume / 100f * Main.musicVol;
 			}
 			if (electricMusicVolume == 0)
 			{
@@ -153,11 +153,11 @@ public class MusicManager : MonoBehaviour
 			brazilMusicVolume--;
 			if (whichMusic > -1)
 			{
-				aSource.volume = (float)brazilMusicVolume / 100f * Main.musicVol;
+				aSource.volume = brazilMusicVolume / 100f * Main.musicVol;
 			}
 			else
 			{
-				aSource.volume = (float)brazilMusicVolume / 100f * Main.musicVol;
+				aSource.volume = brazilMusicVolume / 100f * Main.musicVol;
 			}
 			if (brazilMusicVolume == 0)
 			{
@@ -174,7 +174,7 @@ public class MusicManager : MonoBehaviour
 		if (fallingMusicVolume < 100 && fallingMusicVolume > 0)
 		{
 			fallingMusicVolume--;
-			aSource.volume = (float)fallingMusicVolume / 100f * Main.musicVol;
+			aSource.volume = fallingMusicVolume / 100f * Main.musicVol;
 			if (fallingMusicVolume == 0)
 			{
 				aSource.Stop();
@@ -189,7 +189,7 @@ public class MusicManager : MonoBehaviour
 		aSource.loop = true;
 		aSource.Play();
 		miamiMusicVolume = 100;
-		aSource.volume = (float)miamiMusicVolume / 100f * Main.musicVol;
+		aSource.volume = miamiMusicVolume / 100f * Main.musicVol;
 	}
 
 	public static void endMenuMusic()
@@ -204,7 +204,7 @@ public class MusicManager : MonoBehaviour
 		aSource.loop = true;
 		aSource.Play();
 		fallingMusicVolume = 100;
-		aSource.volume = (float)fallingMusicVolume / 100f * Main.musicVol;
+		aSource.volume = fallingMusicVolume / 100f * Main.musicVol;
 	}
 
 	public void endHighscoreMusic()
@@ -246,7 +246,7 @@ public class MusicManager : MonoBehaviour
 			aSource.PlayOneShot(pirMusic);
 			musicChange = 1;
 			pirMusicVolume = 100;
-			aSource.volume = (float)pirMusicVolume / 100f * Main.musicVol;
+			aSource.volume = pirMusicVolume / 100f * Main.musicVol;
 		}
 		if (which == 0)
 		{
@@ -255,7 +255,7 @@ public class MusicManager : MonoBehaviour
 			aSource.Play();
 			musicChange = 1;
 			pirMusicVolume = 100;
-			aSource.volume = (float)pirMusicVolume / 100f * Main.musicVol;
+			aSource.volume = pirMusicVolume / 100f * Main.musicVol;
 		}
 		if (which == 2)
 		{
@@ -264,7 +264,7 @@ public class MusicManager : MonoBehaviour
 			aSource.Play();
 			musicChange = 3;
 			electricMusicVolume = 100;
-			aSource.volume = (float)electricMusicVolume / 100f * Main.musicVol;
+			aSource.volume = electricMusicVolume / 100f * Main.musicVol;
 		}
 		if (which == 1)
 		{
@@ -273,7 +273,7 @@ public class MusicManager : MonoBehaviour
 			aSource.Play();
 			musicChange = 2;
 			brazilMusicVolume = 100;
-			aSource.volume = (float)brazilMusicVolume / 100f * Main.musicVol;
+			aSource.volume = brazilMusicVolume / 100f * Main.musicVol;
 		}
 	}
 
