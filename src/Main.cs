@@ -34,7 +34,7 @@ public class Main : MonoBehaviour
     private static Rect useRect2;
     private static GUIContent useContent = new GUIContent();
 
-    private AudioSource mainAudioClip;
+    private AudioSource mainAudioSource;
     public AudioSource enemy1In;
     public AudioSource enemy2In;
     public AudioSource enemy3In;
@@ -50,7 +50,7 @@ public class Main : MonoBehaviour
     {
 
         Time.fixedDeltaTime = 0.016666668f;
-        mainAudioClip = GetComponents<AudioSource>()[0];
+        mainAudioSource = GetComponents<AudioSource>()[0];
         motor1In = GetComponents<AudioSource>()[1];
         motor2In = GetComponents<AudioSource>()[2];
         motor3In = GetComponents<AudioSource>()[3];
@@ -132,20 +132,20 @@ public class Main : MonoBehaviour
 
     public static void Draw(Texture t, Vector2 pos)
     {
-        Main.useRect.Set(pos.x, pos.y, (float)t.width, (float)t.height);
+        Main.useRect.Set(pos.x, pos.y, t.width, t.height);
         Graphics.DrawTexture(Main.useRect, t);
     }
 
     public static void DrawRealColor(Texture t, Vector2 pos,Color c)
     {
-        Main.useRect.Set(pos.x, pos.y, (float)t.width, (float)t.height);
+        Main.useRect.Set(pos.x, pos.y, t.width, t.height);
         Main.Instance.SpriteRenderMat.color = c;
         Graphics.DrawTexture(Main.useRect, t, Main.Instance.SpriteRenderMat);
     }
 
     public static void Draw(Texture t, Vector2 pos, Color c)
     {
-        Main.useRect.Set(pos.x, pos.y, (float)t.width, (float)t.height);
+        Main.useRect.Set(pos.x, pos.y, t.width, t.height);
         c.a = c.a / 255.0f;
         c.r = 1.0f;
         c.g = 1.0f;
@@ -208,6 +208,6 @@ public class Main : MonoBehaviour
 
     public void PlaySound(AudioClip sound,float volume = 1F)
     {
-        mainAudioClip.PlayOneShot(sound,volume);
+        mainAudioSource.PlayOneShot(sound,volume);
     }
 }
