@@ -468,7 +468,7 @@ public class Game1 : MonoBehaviour
                 rightPressed = true;
             }
 
-            Highscorescreen.Instance.updateHintergund(aPressed, leftPressed, rightPressed);
+            Highscorescreen.Instance.updateHintergrund(aPressed, leftPressed, rightPressed);
             if ((Highscorescreen.Instance.counter == 100) && (Highscorescreen.Instance.state == 4))
             {
                 MusicManager.Instance.playMenuMusic();
@@ -736,7 +736,7 @@ public class Game1 : MonoBehaviour
         }
 
         if (gameState == 2) {
-            Highscorescreen.Instance.drawHintergund();
+            Highscorescreen.Instance.drawHintergrund();
         }
 
         if (gameState == -1) {

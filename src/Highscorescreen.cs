@@ -97,7 +97,6 @@ public class Highscorescreen : MonoBehaviour
 
         if (newScore >= 0)
         {
-            state = -1;
             state = 0;
             SteamHelper.Instance.globalLeaderboard.UpdateScore(newScore, delegate (bool b)
             {
@@ -124,7 +123,7 @@ public class Highscorescreen : MonoBehaviour
         Blending.Instance.fadePictureBlockSwooshOut(hintergrund, progress);
     }
 
-    public void drawHintergund()
+    public void drawHintergrund()
     {
         Main.Draw(hintergrund, new Vector2(0, 0));
         if (starCount == 3)
@@ -329,7 +328,7 @@ public class Highscorescreen : MonoBehaviour
         }
     }
 
-    public void updateHintergund(bool buttonPush, bool leftPush, bool rightPush)
+    public void updateHintergrund(bool buttonPush, bool leftPush, bool rightPush)
     {
         
 
