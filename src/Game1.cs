@@ -49,7 +49,7 @@ public class Game1 : MonoBehaviour
     int selectedComic;
 
     int infade;
-    int gnullup;
+    int titleCounter;
 
     int backTime;
 
@@ -187,7 +187,7 @@ public class Game1 : MonoBehaviour
 
     public void Start()
     {
-        gnullup = 0;
+        titleCounter = 0;
         resetMenu();
         menuState = -1;
         gameState = -1;
@@ -217,7 +217,7 @@ public class Game1 : MonoBehaviour
                 gameState = -5;
                 Main.Instance.PlaySound(startpad);
             }
-            gnullup++;
+            titleCounter++;
         }
 
         if (gameState == -5) {
@@ -547,7 +547,7 @@ public class Game1 : MonoBehaviour
                     if (menuIntro > 300) Main.Draw(menumarker, new Vector2(465 + menuX, 367 + mainMenuSelection * 43));
                     Main.Draw(mainmenu, new Vector2(449 + menuX, 340), new Color(colrr * 1.0f / 255.0f, colrr * 1.0f / 255.0f, colrr * 1.0f / 255.0f, colrr));
                 }
-                if (menuIntro > 300) Main.Draw(mainmarker, new Vector2(499 - (int)(Mathf.Abs((float)Mathf.Sin(menuIntro / 10.0f) * 30)) + menuX, 366 + mainMenuSelection * 43));
+                if (menuIntro > 300) Main.Draw(mainmarker, new Vector2(499 - (int)(Mathf.Abs(Mathf.Sin(menuIntro / 10.0f) * 30)) + menuX, 366 + mainMenuSelection * 43));
 
 
                 Main.Draw(credits, new Vector2((1280 - credits.width) / 2 + menuX + 1000, 338 + 42));
@@ -640,29 +640,29 @@ public class Game1 : MonoBehaviour
                 }
 
 
-                int shitOffsetX = 0;
-                int shitOffsetY = 0;
+                int shiftOffsetX = 0;
+                int shiftOffsetY = 0;
 
                 if (selMenuCount < 180) {
-                    shitOffsetX = ((selMenuCount - 180) * (selMenuCount - 180) / 2);
+                    shiftOffsetX = ((selMenuCount - 180) * (selMenuCount - 180) / 2);
                 }
                 else {
-                    shitOffsetY = ((selMenuCount - 180) * (selMenuCount - 180) / 2);
+                    shiftOffsetY = ((selMenuCount - 180) * (selMenuCount - 180) / 2);
                 }
 
-                Main.Draw(drivercomments, new Vector2(1280 / 2 - drivercomments.width / 2 - shitOffsetX, 92 - shitOffsetY));
-                Main.Draw(showcomments, new Vector2(xoff + shitOffsetX, yoff + shitOffsetY));
-                Main.Draw(hidecomments, new Vector2(xoff + 300 + shitOffsetX, yoff + shitOffsetY));
+                Main.Draw(drivercomments, new Vector2(1280 / 2 - drivercomments.width / 2 - shiftOffsetX, 92 - shiftOffsetY));
+                Main.Draw(showcomments, new Vector2(xoff + shiftOffsetX, yoff + shiftOffsetY));
+                Main.Draw(hidecomments, new Vector2(xoff + 300 + shiftOffsetX, yoff + shiftOffsetY));
 
                 if (selMenuCount >= 140) {
                     if (selectedComic == -1) {
-                        Main.Draw(manualChoser, new Vector2(xoff + manualChoserX + shitOffsetX, yoff + shitOffsetY));
-                        Main.Draw(manualChoserWhite, new Vector2(xoff + manualChoserX + shitOffsetX, yoff + shitOffsetY),
+                        Main.Draw(manualChoser, new Vector2(xoff + manualChoserX + shiftOffsetX, yoff + shiftOffsetY));
+                        Main.Draw(manualChoserWhite, new Vector2(xoff + manualChoserX + shiftOffsetX, yoff + shiftOffsetY),
                             new Color(flimm * 1.0f / 255.0f, flimm * 1.0f / 255.0f, flimm * 1.0f / 255.0f, flimm));
                     }
                     else {
                         if ((menuIntro % 4) < 2) {
-                            Main.Draw(manualChoser, new Vector2(xoff + manualChoserX + shitOffsetX, yoff + shitOffsetY));
+                            Main.Draw(manualChoser, new Vector2(xoff + manualChoserX + shiftOffsetX, yoff + shiftOffsetY));
                         }
                     }
                 }
@@ -741,7 +741,7 @@ public class Game1 : MonoBehaviour
 
         if (gameState == -1) {
             Main.Draw(logo, new Vector2(1280 / 2 - logo.width / 2, 100));
-            if ((gnullup % 120) < 60) {
+            if ((titleCounter % 120) < 60) {
                 Main.Draw(pressstart, new Vector2(1280 / 2 - pressstart.width / 2, 500));
             }
         }
